@@ -43,6 +43,11 @@ namespace VideoSegmentPlayer.ViewModels
 
         public DateTime? LastPlayedDateTime { get; private set; }
 
+        /// <summary>
+        /// Where the file was left, in whole seconds; SetSource opens it there.
+        /// </summary>
+        public int LastPositionSeconds { get; private set; }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         [NotifyPropertyChangedInvocator]
@@ -90,6 +95,7 @@ namespace VideoSegmentPlayer.ViewModels
         internal void Update(double secondsCurrentPosition)
         {
             LastPlayedDateTime = DateTime.Now;
+            LastPositionSeconds = (int)secondsCurrentPosition;
         }
 
         internal FileEntryModel GetModel()
@@ -104,6 +110,7 @@ namespace VideoSegmentPlayer.ViewModels
             {
                 FilePath = FilePath,
                 LastPlayedDateTime = LastPlayedDateTime,
+                LastPositionSeconds = LastPositionSeconds,
                 VideoRotation = VideoRotation,
                 Segments = segments
             };
@@ -127,6 +134,7 @@ namespace VideoSegmentPlayer.ViewModels
             {
                 FilePath = model.FilePath,
                 LastPlayedDateTime = model.LastPlayedDateTime,
+                LastPositionSeconds = model.LastPositionSeconds,
                 VideoRotation = model.VideoRotation,
                 Segments = segments
             };

@@ -174,14 +174,14 @@ namespace VideoSegmentPlayer.ViewModels
         /// Wraps around: with 3 entries, index 2 moves to 0. If not found, the same entry is
         /// returned with found false.
         /// </summary>
-        internal (FileEntryViewModel fileEntryViewModel, bool found) Next(FileEntryViewModel fileEntryViewModel)
+        internal (FileEntryViewModel FileEntry, bool IsValid) Next(FileEntryViewModel fileEntryViewModel)
         {
             var idx = FindMatchPathIndex(fileEntryViewModel);
             var nextFileEntryViewModel = idx > -1 ? FileList[(idx + 1) % FileList.Count] : fileEntryViewModel;
             return (nextFileEntryViewModel, idx > -1);
         }
 
-        internal (FileEntryViewModel fileEntryViewModel, bool found) Previous(FileEntryViewModel fileEntryViewModel)
+        internal (FileEntryViewModel FileEntry, bool IsValid) Previous(FileEntryViewModel fileEntryViewModel)
         {
             var idx = FindMatchPathIndex(fileEntryViewModel);
             // Adding Count before the modulo keeps it non-negative: with 3 entries, index 0 moves

@@ -68,7 +68,7 @@ namespace VideoSegmentPlayer.Windows
 
             if (e.NewValue != null)
             {
-                MediaElementPlayer.SetSource(e.NewValue.FilePath);
+                MediaElementPlayer.SetSource(e.NewValue.FilePath, e.NewValue.LastPositionSeconds);
 
                 if (!_EndOfTrackEvent) MediaElementPlayer.PlayPause(ViewModel.Settings.SavedValues.AutoPlayFile);
             }

@@ -1,0 +1,4 @@
+namespace VideoSegmentPlayer.PropertyTypes.Assets
+{
+    public enum SettingsType { Timing, FileActions, Ui }
+}
