@@ -141,15 +141,13 @@ namespace VideoSegmentPlayer.ViewModels
         internal void InsertFileEntry(FileEntryViewModel currentEntry, int index = -1)
         {
             if (currentEntry == null) return;
-            // Any entry for the current file is dropped first, so the list keeps one entry per
-            // path.
-            if (FileList.Any(i => i?.FilePath == _parent.CurrentFileEntry?.FilePath))
+            // Any entry for the same file is dropped first, so the list keeps one entry per path.
+            if (FileList.Any(i => i?.FilePath == currentEntry.FilePath))
             {
-                FileList.Remove(FileList.First(i => i?.FilePath == _parent.CurrentFileEntry.FilePath));
+                FileList.Remove(FileList.First(i => i?.FilePath == currentEntry.FilePath));
             }
-            // With an index the parent's current entry is inserted, not currentEntry; without one
-            // currentEntry is appended.
-            if (index != -1) FileList.Insert(index, _parent.CurrentFileEntry); else FileList.Add(currentEntry);
+            // With an index currentEntry is inserted there; without one it is appended.
+            if (index != -1) FileList.Insert(index, currentEntry); else FileList.Add(currentEntry);
             AddCurrentFileCommand?.RaiseCanExecuteChanged();
             PlayFileCommand?.RaiseCanExecuteChanged();
         }

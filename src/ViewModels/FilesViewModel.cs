@@ -238,11 +238,8 @@ namespace VideoSegmentPlayer.ViewModels
 
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
+                    // The setter puts this entry at index 0 of Recent.
                     this.CurrentFileEntry = new FileEntryViewModel(ofd.FileName, true);
-                    // The setter already inserted this entry at index 0 of Recent. This inserts it
-                    // again at -1, and the shown code does not say what -1 means for
-                    // InsertFileEntry.
-                    this.RecentFilesList.InsertFileEntry(this.CurrentFileEntry, -1);
                 }
             });
 

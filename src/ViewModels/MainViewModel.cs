@@ -48,13 +48,13 @@ namespace VideoSegmentPlayer.ViewModels
         internal bool NextSegment()
         {
             var idx = Segments.SegmentList.IndexOf(Segments.SelectedSegment);
-            // Only indexes above 1 move on, so the first two segments and a missing selection (-1)
-            // return false.
-            if( idx > 1)
+            // Wraps around from the last segment to the first; a missing selection (-1) returns
+            // false.
+            if( idx > -1)
             {
                 Segments.PlaySegment(Segments.SegmentList[(idx + 1) % Segments.SegmentList.Count]);
             }
-            return (idx > 1);
+            return (idx > -1);
         }
 
         internal bool PreviousFile()
@@ -65,13 +65,13 @@ namespace VideoSegmentPlayer.ViewModels
         internal bool PreviousSegment()
         {
             var idx = Segments.SegmentList.IndexOf(Segments.SelectedSegment);
-            if (idx > 1)
+            if (idx > -1)
             {
-                // idx is above 1 here, so idx - 1 never goes negative and the modulo has no
-                // effect.
-                Segments.PlaySegment(Segments.SegmentList[(idx - 1) % Segments.SegmentList.Count]);
+                // Adding Count before the modulo keeps it non-negative: the first segment moves to
+                // the last.
+                Segments.PlaySegment(Segments.SegmentList[(idx - 1 + Segments.SegmentList.Count) % Segments.SegmentList.Count]);
             }
-            return (idx > 1);
+            return (idx > -1);
         }
 
         bool _RepeatTrack;

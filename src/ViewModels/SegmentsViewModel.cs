@@ -12,7 +12,7 @@ using VideoSegmentPlayer.Utilities;
 
 namespace VideoSegmentPlayer.ViewModels
 {
-    public class SegmentsViewModel
+    public class SegmentsViewModel : INotifyPropertyChanged
     {
         public ObservableCollection<SegmentViewModel> SegmentList { get; } = new ObservableCollection<SegmentViewModel>();
         private string _FileName;
@@ -128,8 +128,9 @@ namespace VideoSegmentPlayer.ViewModels
                         }
                         else if (SelectedSegment != null)
                         {
-                            // Here the segment leaves only the shown list; the file's segment list
-                            // keeps it.
+                            // The file's list first, since leaving the shown list can clear the
+                            // selection.
+                            _CurrentFile.Segments.Remove(SelectedSegment);
                             SegmentList.Remove(SelectedSegment);
                         }
                         RemoveCommand?.RaiseCanExecuteChanged<object>();
@@ -172,15 +173,15 @@ namespace VideoSegmentPlayer.ViewModels
         }
 
         /// <summary>
-        /// Marks the given segment, but the control is set to SelectedSegment, which can differ
-        /// from segment.
+        /// Marks the given segment and hands it to the control and the selection.
         /// </summary>
         internal void PlaySegment(SegmentViewModel segment)
         {
             // Throws if the control has no selected segment.
             _parent.SegmentControl.SelectedSegment.IsSegmentPlaying = String.Empty;
             segment.IsSegmentPlaying = $">";
-            _parent.SegmentControl.SelectedSegment = SelectedSegment;
+            _parent.SegmentControl.SelectedSegment = segment;
+            SelectedSegment = segment;
         }
 
         [NotifyPropertyChangedInvocator]

@@ -63,6 +63,10 @@ public class SettingsViewModel : INotifyPropertyChanged
             this.SavedValues = new SettingsModel();
         }
 
+        // The windows show the saved values from the start, not DynamicProperties' defaults.
+        DynamicProperties.Instance.IsTopMost = this.SavedValues.IsTopMost;
+        DynamicProperties.Instance.WindowOpacity = this.SavedValues.WindowOpacity / 100d;
+
         this.Properties = new ObservableCollection<ItemBase>
         {
             new DoubleBehaviorItem(
@@ -191,6 +195,7 @@ public class SettingsViewModel : INotifyPropertyChanged
                 // memory until SaveSettingsCommand writes them.
                 this._backedUpSavedValues = this.SavedValues;
                 this.SavedValues = settings;
+                foreach (var item in this.Properties) item.RefreshValue();
                                         
                 System.Windows.Forms.MessageBox.Show(
                 "Settings have been updated with imported values from file. " + Environment.NewLine +
@@ -205,8 +210,9 @@ public class SettingsViewModel : INotifyPropertyChanged
         () =>
         {
             // Item getters read SavedValues when called, so the restored object is used without
-            // rebinding. No PropertyChanged is raised here.
+            // rebinding once each item announces its Value.
             this.SavedValues = this._backedUpSavedValues;
+            foreach (var item in this.Properties) item.RefreshValue();
             this._backedUpSavedValues = null;
             Utilities.Utilities.RaiseCanExecuteChanged(this.RevertCommand);
         },
@@ -216,6 +222,7 @@ public class SettingsViewModel : INotifyPropertyChanged
         () =>
         {
             this.SavedValues.Reset();
+            foreach (var item in this.Properties) item.RefreshValue();
         });
 
     public ICommand RestoreSettingsCommand => this._RestoreCommand ??= new RelayCommand(
@@ -223,8 +230,9 @@ public class SettingsViewModel : INotifyPropertyChanged
         {
             var modifierString = VideoSegmentPlayer.Properties.Settings.Default.SavedProperties;
             // Reloads the last saved settings and discards unsaved edits. Empty or unreadable
-            // stored text can leave SavedValues null here, unlike in the constructor.
-            this.SavedValues = JsonStringSerializer.DeSerializeFromString<SettingsModel>(modifierString);
+            // stored text falls back to a new SettingsModel, as in the constructor.
+            this.SavedValues = JsonStringSerializer.DeSerializeFromString<SettingsModel>(modifierString) ?? new SettingsModel();
+            foreach (var item in this.Properties) item.RefreshValue();
         });
 
     public ICommand SaveSettingsCommand => this._SaveCommand ??= new RelayCommand(

@@ -44,7 +44,8 @@ namespace VideoSegmentPlayer.Windows
             MediaElementPlayer.MediaPlayerStatusChangedEvent += AudioMediaPlayerStatusChangedEvent;
             MediaElementPlayer.GetSecondsChangeFunction = ModifierKeyAdjustment;
 
-            ViewModel.Files.CurrentFileEntry = ViewModel.Files.RecentFilesList.MostRecentFileEntry();
+            if (ViewModel.Settings.SavedValues.AutoOpenLastFile)
+                ViewModel.Files.CurrentFileEntry = ViewModel.Files.RecentFilesList.MostRecentFileEntry();
 
             // Startup playback needs a recent entry and both AutoOpenLastFile and AutoPlayFile.
             if (ViewModel.Settings.SavedValues.AutoOpenLastFile && ViewModel.Files.CurrentFileEntry != null)

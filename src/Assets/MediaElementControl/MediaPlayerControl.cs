@@ -225,7 +225,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
       var startingValue = Slider.Value;
       Slider.Minimum = minimum;
       Slider.Maximum = !double.IsPositiveInfinity(maximum) ? maximum : TimeTotalSeconds;
-      if (startingValue < minimum) Position = TimeSpan.FromSeconds(startingValue);
+      if (startingValue < minimum) Position = TimeSpan.FromSeconds(minimum);
       else if (startingValue > maximum) OnMediaEnded();
     }
 
