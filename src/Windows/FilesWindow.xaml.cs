@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using VideoSegmentPlayer.Utilities;
 using VideoSegmentPlayer.ViewModels;
@@ -15,6 +17,21 @@ namespace VideoSegmentPlayer.Windows
         public FilesWindow()
         {
             InitializeComponent();
+            // PlayFileCommand pulses the selected list's CloseWindow to ask this window to close.
+            SetBinding(CloseWindowProperty, "SelectedFileList.CloseWindow");
+            Closed += (sender, e) => BindingOperations.ClearBinding(this, CloseWindowProperty);
+        }
+
+        public static readonly DependencyProperty CloseWindowProperty = DependencyProperty.Register(
+            "CloseWindow", typeof(bool), typeof(FilesWindow), new PropertyMetadata(false, CloseWindowChangedCallback));
+
+        /// <summary>
+        /// Closes once the command that pulsed CloseWindow has finished; closing lets go of the
+        /// lists.
+        /// </summary>
+        private static void CloseWindowChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if ((bool)e.NewValue) d.Dispatcher.BeginInvoke(new Action(((FilesWindow)d).Close));
         }
 
         private void ButtonApplicationIconContextMenu_Click(object sender, RoutedEventArgs e)
@@ -41,7 +58,8 @@ namespace VideoSegmentPlayer.Windows
                 // Holds full paths; every one is appended, even if it is already in the list.
                 var filePathArray = (string[])e.Data.GetData(DataFormats.FileDrop);
 
-                // ItemsSource, bound to FileEntries, must be an IList<FileEntryViewModel>.
+                // ItemsSource, bound to the selected list's FileList, is an IList<FileEntryViewModel>.
+                // Only lists that take drops (not Recent) allow them.
                 IList<FileEntryViewModel> fileEntryList = (IList<FileEntryViewModel>)FilesListBox.ItemsSource;
 
                 if(filePathArray != null)

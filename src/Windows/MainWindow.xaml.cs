@@ -310,16 +310,38 @@ namespace VideoSegmentPlayer.Windows
                    "Shift Keyboard Modifer will move both sides of the extend the same number of seconds";
         }
 
+        /// <summary>
+        /// Moves one side of the segment by the seconds the modifiers give, or both sides while
+        /// Shift is held, as GetDeltaSegmentToolTip tells.
+        /// </summary>
+        private void MoveSegment(ArrowDirection direction, LeftOrRight side)
+        {
+            var seconds = ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(Keyboard.Modifiers);
+            var bothSides = (Keyboard.Modifiers & ModifierKeys.Shift) != 0;
+            ViewModel.SegmentControl.MoveSegment(direction == ArrowDirection.forward ? seconds : -seconds,
+                bothSides || side == LeftOrRight.left, bothSides || side == LeftOrRight.right);
+        }
+
         private void ButtonSegmentStartDeltaReverse_ToolTipOpening(object sender, ToolTipEventArgs e)
         {
             var control = (Button) sender;
             control.ToolTip = GetDeltaSegmentToolTip(ArrowDirection.backward, LeftOrRight.left);
         }
 
+        private void ButtonSegmentStartDeltaReverse_Click(object sender, RoutedEventArgs e)
+        {
+            MoveSegment(ArrowDirection.backward, LeftOrRight.left);
+        }
+
         private void ButtonSegmentStartDeltaForward_ToolTipOpening(object sender, ToolTipEventArgs e)
         {
             var control = (Button) sender;
             control.ToolTip = GetDeltaSegmentToolTip(ArrowDirection.forward, LeftOrRight.left);
+        }
+
+        private void ButtonSegmentStartDeltaForward_Click(object sender, RoutedEventArgs e)
+        {
+            MoveSegment(ArrowDirection.forward, LeftOrRight.left);
         }
 
         private void ButtonPlayPositionDeltaReverse_ToolTipOpening(object sender, ToolTipEventArgs e)
@@ -340,10 +362,20 @@ namespace VideoSegmentPlayer.Windows
             control.ToolTip = GetDeltaSegmentToolTip(ArrowDirection.backward, LeftOrRight.right);
         }
 
+        private void ButtonSegmentEndDeltaReverse_Click(object sender, RoutedEventArgs e)
+        {
+            MoveSegment(ArrowDirection.backward, LeftOrRight.right);
+        }
+
         private void ButtonSegmentEndDeltaForward_ToolTipOpening(object sender, ToolTipEventArgs e)
         {
             var control = (Button) sender;
             control.ToolTip = GetDeltaSegmentToolTip(ArrowDirection.forward, LeftOrRight.right);
+        }
+
+        private void ButtonSegmentEndDeltaForward_Click(object sender, RoutedEventArgs e)
+        {
+            MoveSegment(ArrowDirection.forward, LeftOrRight.right);
         }
 
         public void ButtonShowProperties_Click(object sender, RoutedEventArgs e)
