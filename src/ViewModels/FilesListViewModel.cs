@@ -59,7 +59,7 @@ namespace VideoSegmentPlayer.ViewModels
             _AddCurrentFileCommand ??
                 (_AddCurrentFileCommand = new RelayCommand(() =>
                 { if (_parent.CurrentFileEntry != null) InsertFileEntry(_parent.CurrentFileEntry); },
-                    () => SelectedFile != null && SelectedFile != _parent.CurrentFileEntry));
+                    () => _parent.CurrentFileEntry != null && FindMatchPath(_parent.CurrentFileEntry) == null));
 
         RelayCommand<FileListViewModelIdentifier> _MoveCommand;
         public ICommand MoveCommand =>

@@ -208,6 +208,10 @@ namespace VideoSegmentPlayer.ViewModels
                 this._backedUpListViewModels.ForEach(i => this.ListViewModels.Add(i));
                 this._backedUpListViewModels = null;
 
+                // The restored list with the selected identifier is shown, as SetListViewModels does.
+                var selectedFileList = this.SelectedFileList?.ListIdentifier ?? FileListViewModelIdentifier.Active;
+                this.SelectedFileList = this.ListViewModels.First(i => i.ListIdentifier == selectedFileList);
+
                 Utilities.Utilities.RaiseCanExecuteChanged(RevertCommand);
             },
             () => this._backedUpListViewModels != null);

@@ -63,10 +63,6 @@ public class SettingsViewModel : INotifyPropertyChanged
             this.SavedValues = new SettingsModel();
         }
 
-        // The windows show the saved values from the start, not DynamicProperties' defaults.
-        DynamicProperties.Instance.IsTopMost = this.SavedValues.IsTopMost;
-        DynamicProperties.Instance.WindowOpacity = this.SavedValues.WindowOpacity / 100d;
-
         this.Properties = new ObservableCollection<ItemBase>
         {
             new DoubleBehaviorItem(
@@ -145,6 +141,8 @@ public class SettingsViewModel : INotifyPropertyChanged
                 },
                 this._OpacityValidator),
         };
+        // The windows show the saved values from the start, not DynamicProperties' defaults.
+        this.RefreshValues();
         this._collectionView = CollectionViewSource.GetDefaultView(this.Properties);
         // Sorts by Name initially. It runs after _collectionView is assigned because SortCommand
         // uses it.
@@ -195,7 +193,7 @@ public class SettingsViewModel : INotifyPropertyChanged
                 // memory until SaveSettingsCommand writes them.
                 this._backedUpSavedValues = this.SavedValues;
                 this.SavedValues = settings;
-                foreach (var item in this.Properties) item.RefreshValue();
+                this.RefreshValues();
                                         
                 System.Windows.Forms.MessageBox.Show(
                 "Settings have been updated with imported values from file. " + Environment.NewLine +
@@ -212,7 +210,7 @@ public class SettingsViewModel : INotifyPropertyChanged
             // Item getters read SavedValues when called, so the restored object is used without
             // rebinding once each item announces its Value.
             this.SavedValues = this._backedUpSavedValues;
-            foreach (var item in this.Properties) item.RefreshValue();
+            this.RefreshValues();
             this._backedUpSavedValues = null;
             Utilities.Utilities.RaiseCanExecuteChanged(this.RevertCommand);
         },
@@ -222,7 +220,7 @@ public class SettingsViewModel : INotifyPropertyChanged
         () =>
         {
             this.SavedValues.Reset();
-            foreach (var item in this.Properties) item.RefreshValue();
+            this.RefreshValues();
         });
 
     public ICommand RestoreSettingsCommand => this._RestoreCommand ??= new RelayCommand(
@@ -232,7 +230,7 @@ public class SettingsViewModel : INotifyPropertyChanged
             // Reloads the last saved settings and discards unsaved edits. Empty or unreadable
             // stored text falls back to a new SettingsModel, as in the constructor.
             this.SavedValues = JsonStringSerializer.DeSerializeFromString<SettingsModel>(modifierString) ?? new SettingsModel();
-            foreach (var item in this.Properties) item.RefreshValue();
+            this.RefreshValues();
         });
 
     public ICommand SaveSettingsCommand => this._SaveCommand ??= new RelayCommand(
@@ -245,6 +243,17 @@ public class SettingsViewModel : INotifyPropertyChanged
             VideoSegmentPlayer.Properties.Settings.Default.Save();
 
         });
+
+    /// <summary>
+    /// After SavedValues changes behind the items, each item announces its Value again and the
+    /// windows get the top-most and opacity values.
+    /// </summary>
+    private void RefreshValues()
+    {
+        foreach (var item in this.Properties) item.RefreshValue();
+        DynamicProperties.Instance.IsTopMost = this.SavedValues.IsTopMost;
+        DynamicProperties.Instance.WindowOpacity = this.SavedValues.WindowOpacity / 100d;
+    }
 
     public ICommand SortCommand => this._SortCommand ??= new RelayCommand<object>(
         str =>

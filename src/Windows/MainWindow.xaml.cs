@@ -154,22 +154,21 @@ namespace VideoSegmentPlayer.Windows
             // Keys typed into a TextBox must not control playback.
             if (Keyboard.FocusedElement is TextBox) return;
 
-            switch (e.Key)
+            // With Alt held the key comes as Key.System and the real key in SystemKey.
+            switch (e.Key == Key.System ? e.SystemKey : e.Key)
             {
                 case Key.Space:
                 case Key.Down:
                 case Key.Oem2:
                     MediaElementPlayer.PlayPause();
                     break;
-                case Key.Left:
-                case Key.OemPeriod:
-                    // No direction is passed, so Shift and Control+Shift combinations switch
-                    // nothing here and return NaN.
-                    MediaElementPlayer.PositionMoveRelative(ModifierKeyAdjustment(), DirectionEnum.Forward);
-                    break;
                 case Key.Right:
+                case Key.OemPeriod:
+                    MediaElementPlayer.PositionMoveRelative(DirectionEnum.Forward);
+                    break;
+                case Key.Left:
                 case Key.OemComma:
-                    MediaElementPlayer.PositionMoveRelative(ModifierKeyAdjustment(), DirectionEnum.Reverse);
+                    MediaElementPlayer.PositionMoveRelative(DirectionEnum.Reverse);
                     break;
                 case Key.M: // 'Minimize' the Window
                     WindowState = WindowState.Minimized;

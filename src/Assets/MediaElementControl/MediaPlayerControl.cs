@@ -33,6 +33,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     private double _TimeRemainingSeconds;
     private double _TimeElapsedSeconds;
     private double _TimeTotalSeconds;
+    private int _StartPositionSeconds;
     private string _FilePath;
     [DllImport("winmm.dll")]
     private static extern int waveOutGetVolume(int uDeviceID, ref int lpdwVolume);
@@ -136,7 +137,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
 
         // This restores the start position given to SetSource. A change over 0.2 s makes the
         // slider handler seek there, so SetSource(path, 30) opens at 30 s.
-        Slider.Value = TimeElapsedSeconds;
+        Slider.Value = _StartPositionSeconds;
 
         MediaPlayerStatusChangedEvent?.Invoke(this, new MediaPlayerStatusChangedArgs(MediaPlayerStatusEnum.NotSpecified,
           MediaPlayerEventEnum.PlaybackStarted, _StopWatch.ElapsedMilliseconds / 1000, Slider.Value));
@@ -240,7 +241,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
       Source = new Uri(path);
       if (ButtonForward != null) ButtonForward.IsEnabled = !string.IsNullOrWhiteSpace(path);
       if (ButtonReverse != null) ButtonReverse.IsEnabled =  !string.IsNullOrWhiteSpace(path);
-      TimeElapsedSeconds = positionSeconds;
+      TimeElapsedSeconds = _StartPositionSeconds = positionSeconds;
       TimeRemainingSeconds = double.NaN;
     }
 
