@@ -91,8 +91,8 @@ namespace VideoSegmentPlayer.ViewModels
                     var changeArg = new CurrentFileChangedArgs(this._CurrentFileEntry, value);
 
                     // A missing file is never made current. The user may remove it from every
-                    // list, and the current entry becomes null without raising PropertyChanged or
-                    // CurrentFileChangedEvent.
+                    // list, and the current entry becomes null through this setter, so the change
+                    // is announced.
                     if (value != null && !File.Exists(value.FilePath))
                     {
                         if (MessageBox.Show(
@@ -105,7 +105,7 @@ namespace VideoSegmentPlayer.ViewModels
                                 .ForEach(i => i.RemoveCommand.Execute(value));
                         }
 
-                        this._CurrentFileEntry = null;
+                        this.CurrentFileEntry = null;
                     }
                     else
                     {
@@ -118,10 +118,10 @@ namespace VideoSegmentPlayer.ViewModels
 
                         // Other lists hold their own copies of the entry. Those copies are
                         // replaced with the new current instance so every list refers to the same
-                        // object.
+                        // object. A null entry has no copies.
                         this
                             .ListViewModels
-                            .Where(i => i.ListIdentifier != FileListViewModelIdentifier.Recent)
+                            .Where(i => value != null && i.ListIdentifier != FileListViewModelIdentifier.Recent)
                             .ToList()
                             .ForEach(i => i.ReplaceCopy(changeArg.NewValue));
 
@@ -331,6 +331,7 @@ namespace VideoSegmentPlayer.ViewModels
             if (fileModels?.Count() == 3)
             {
                 this.ListViewModels = new ObservableCollection<FilesListViewModel>(fileModels);
+                this.OnPropertyChanged(nameof(this.ListViewModels));
                 returnValue = true;
             }
             else if (this.ListViewModels == null)

@@ -26,11 +26,12 @@ namespace VideoSegmentPlayer.ViewModels
         }
 
         /// <summary>
-        /// Assumes CurrentFileEntry is set; a file with no segments gets one new placeholder so a
-        /// segment is always selected.
+        /// Without a current file the control keeps its segment; a file with no segments gets one
+        /// new placeholder so a segment is always selected.
         /// </summary>
         private void CurrentFileChangedEvent(object sender, CurrentFileChangedArgs e)
         {
+            if (Files.CurrentFileEntry == null) return;
             var segmentViewModel = Files.CurrentFileEntry.Segments.FirstOrDefault();
             if (segmentViewModel == null)
             {

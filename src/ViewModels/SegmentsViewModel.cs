@@ -108,7 +108,7 @@ namespace VideoSegmentPlayer.ViewModels
                 // Also added to the file's own list so the segment is saved with the file.
                 _CurrentFile.Segments.Add(newSegment);
                 SelectedSegment = newSegment;
-            }));
+            }, () => _CurrentFile != null));
 
         RelayCommand<object> _RemoveCommand;
         public ICommand RemoveCommand =>
@@ -162,7 +162,7 @@ namespace VideoSegmentPlayer.ViewModels
                     {
                         PlaySegment(SelectedSegment);
                     },
-                    s => SelectedSegment != _parent.SegmentControl.SelectedSegment));
+                    s => SelectedSegment != null && SelectedSegment != _parent.SegmentControl.SelectedSegment));
 
         private int FindMatchPathIndex(SegmentViewModel fileEntryViewModel)
         {

@@ -111,8 +111,8 @@ namespace VideoSegmentPlayer.Windows
                 case MediaPlayerEventEnum.TrackEnded:
                     _EndOfTrackEvent = true;
                     // Record play statistics before the repeat decision restarts or stops
-                    // playback.
-                    ViewModel.Files.CurrentFileEntry.EndOfTrackReached(MediaElementPlayer.TimeElapsedSeconds,
+                    // playback, when a file is current.
+                    ViewModel.Files.CurrentFileEntry?.EndOfTrackReached(MediaElementPlayer.TimeElapsedSeconds,
                         MediaElementPlayer.StopWatchSeconds);
                     // RepeatTrack true restarts the track. False leaves it paused.
                     MediaElementPlayer.PlayPause(ViewModel.RepeatTrack); // auto repeat
@@ -419,7 +419,7 @@ namespace VideoSegmentPlayer.Windows
             // Tag holds the degrees from the menu item: 0, 90, 180 or 270.
             var rotation = item.Tag.ToDouble();
 
-            ViewModel.Files.CurrentFileEntry.VideoRotation = rotation;
+            ViewModel.Files.CurrentFileEntry?.VideoRotation = rotation;
         }
     }
 }

@@ -29,7 +29,8 @@ namespace VideoSegmentPlayer.Assets.Converters
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var param = parameter.ToString();
+            // Without a parameter the values are compared with each other.
+            var param = parameter?.ToString() ?? string.Empty;
             var result = false;
             // The text before the first "?" is the target for every value, so "Open?x" compares
             // each value with "Open".

@@ -10,9 +10,9 @@ namespace VideoSegmentPlayer.Assets.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             float number = 0f;
-            // Text that does not parse, read with the current culture, leaves 0 and so gives
-            // false.
-            float.TryParse(value.ToString(), out number);
+            // A null value, or text that does not parse, read with the current culture, leaves 0
+            // and so gives false.
+            float.TryParse(value?.ToString(), out number);
             // Positive gives true, zero gives false and negative gives null.
             return ConverterHelper.Result<float?>(number, i => (bool?) (i > 0 == true ? true : i == 0 ? false : (bool?) null), targetType, parameter);
         }

@@ -58,10 +58,9 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     private void DispatcherTimer_Tick(object sender, EventArgs e)
     {
       TimeElapsedSeconds = Position.TotalSeconds;
-      // check for TotalSeconds < 0 allows for the slider to be pulled to 
-      // the left extreme to replay a file, and to cause generation of this event 
-      // after that replay is complete.
-      if (TimeTotalSeconds < 0 && NaturalDuration.HasTimeSpan)
+      // A length still 0, because the media did not know it when it opened, is read here once
+      // the media knows it.
+      if (TimeTotalSeconds <= 0 && NaturalDuration.HasTimeSpan)
       {
         // the (time total) natural duration of the media is known at this point.
         TimeTotalSeconds = NaturalDuration.TimeSpan.TotalSeconds;
@@ -233,7 +232,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     /// <summary>
     /// The Uri constructor throws for a relative or null path. positionSeconds takes effect when
     /// the media opens. Remaining time stays NaN until set again, and IsNullOrEmptyConverter shows
-    /// NaN as empty.
+    /// NaN as empty. The length is 0 until the new media gives it.
     /// </summary>
     internal void SetSource(string path, int positionSeconds)
     {
@@ -243,6 +242,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
       if (ButtonReverse != null) ButtonReverse.IsEnabled =  !string.IsNullOrWhiteSpace(path);
       TimeElapsedSeconds = _StartPositionSeconds = positionSeconds;
       TimeRemainingSeconds = double.NaN;
+      TimeTotalSeconds = 0;
     }
 
     public Slider Slider
@@ -382,6 +382,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
       {
         _TimeTotalSeconds = value;
         OnPropertyChanged();
+        OnPropertyChanged(nameof(TimeTotal));
       }
     }
 
