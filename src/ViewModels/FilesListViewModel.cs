@@ -227,9 +227,12 @@ namespace VideoSegmentPlayer.ViewModels
             return FileList.IndexOf(findMatch); 
         }
 
+        /// <summary>
+        /// A null entry, such as no current file, matches nothing.
+        /// </summary>
         private FileEntryViewModel FindMatchPath(FileEntryViewModel fileEntryViewModel)
         {
-            return FileList.FirstOrDefault(i => i.FilePath == fileEntryViewModel.FilePath);
+            return fileEntryViewModel == null ? null : FileList.FirstOrDefault(i => i.FilePath == fileEntryViewModel.FilePath);
         }
 
         public bool AllowDrop { get; }

@@ -118,10 +118,10 @@ namespace VideoSegmentPlayer.ViewModels
 
                         // Other lists hold their own copies of the entry. Those copies are
                         // replaced with the new current instance so every list refers to the same
-                        // object. A null entry has no copies.
+                        // object.
                         this
                             .ListViewModels
-                            .Where(i => value != null && i.ListIdentifier != FileListViewModelIdentifier.Recent)
+                            .Where(i => i.ListIdentifier != FileListViewModelIdentifier.Recent)
                             .ToList()
                             .ForEach(i => i.ReplaceCopy(changeArg.NewValue));
 
