@@ -243,7 +243,7 @@ namespace VideoSegmentPlayer.ViewModels
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     // The setter puts this entry at index 0 of Recent.
-                    this.CurrentFileEntry = new FileEntryViewModel(ofd.FileName, true);
+                    this.CurrentFileEntry = this.FindOrCreateFileEntry(ofd.FileName);
                 }
             });
 
@@ -254,6 +254,16 @@ namespace VideoSegmentPlayer.ViewModels
                 this.SelectedFileList = this.ListViewModels.FirstOrDefault(
                     i => i.FileCollectionTitleText == str.ToString());
             });
+
+        /// <summary>
+        /// The entry that a list already holds for the path, so its segments, rotation and position
+        /// stay; a new entry only for a file that no list holds.
+        /// </summary>
+        internal FileEntryViewModel FindOrCreateFileEntry(string filePath)
+        {
+            return this.ListViewModels.SelectMany(i => i.FileList).FirstOrDefault(i => i.FilePath == filePath)
+                ?? new FileEntryViewModel(filePath, true);
+        }
 
         internal FileEntryViewModel LastFilePlayed()
         {

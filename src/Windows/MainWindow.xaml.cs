@@ -128,13 +128,13 @@ namespace VideoSegmentPlayer.Windows
 
         void Window_Closing(object sender, CancelEventArgs e)
         {
-            // Nothing is saved when no file is current. Otherwise the final position is stored
-            // first, so the saved list includes it.
+            // The lists are saved even when no file is current. A current file's final position is
+            // stored first, so the saved list includes it.
             if (ViewModel.Files.CurrentFileEntry != null)
             {
                 ViewModel.Files.CurrentFileEntry.Update(MediaElementPlayer.TimeElapsedSeconds);
-                ViewModel.Files.Save(ViewModel.Settings.SavedValues.MaximumNumberOrRecentFiles);
             }
+            ViewModel.Files.Save(ViewModel.Settings.SavedValues.MaximumNumberOrRecentFiles);
         }
 
         private void Window_Drop(object sender, DragEventArgs e)
@@ -145,7 +145,7 @@ namespace VideoSegmentPlayer.Windows
                 var file = (string[]) e.Data.GetData(DataFormats.FileDrop);
 
                 // Only the first dropped file is opened.
-                if (file != null) ViewModel.Files.CurrentFileEntry = new FileEntryViewModel(file[0], true);
+                if (file != null) ViewModel.Files.CurrentFileEntry = ViewModel.Files.FindOrCreateFileEntry(file[0]);
             }
         }
 

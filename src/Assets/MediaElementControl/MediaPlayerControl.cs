@@ -66,8 +66,9 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
         TimeTotalSeconds = NaturalDuration.TimeSpan.TotalSeconds;
 
         // This sets the upper bound to the full media length, replacing any maximum set earlier by
-        // SetExtent.
+        // SetExtent, and restores the start position given to SetSource, as OnMediaOpened does.
         Slider.Maximum = TimeTotalSeconds;
+        Slider.Value = _StartPositionSeconds;
         MediaPlayerStatusChangedEvent?.Invoke(this,new MediaPlayerStatusChangedArgs(MediaPlayerStatusEnum.NotSpecified,
           MediaPlayerEventEnum.PlaybackStarted, _StopWatch.ElapsedMilliseconds / 1000, TimeElapsedSeconds));
       }
@@ -116,7 +117,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
 
     private void OnMediaOpened(object sender, RoutedEventArgs e)
     {
-      // Without a known length, the range and the start position are left unset here.
+      // Without a known length, the range and the start position are left to the tick handler.
       if (NaturalDuration.HasTimeSpan)
       {
         Slider.Maximum = TimeTotalSeconds = NaturalDuration.TimeSpan.TotalSeconds;
