@@ -130,10 +130,7 @@ namespace VideoSegmentPlayer.Windows
         {
             // The lists are saved even when no file is current. A current file's final position is
             // stored first, so the saved list includes it.
-            if (ViewModel.Files.CurrentFileEntry != null)
-            {
-                ViewModel.Files.CurrentFileEntry.Update(MediaElementPlayer.TimeElapsedSeconds);
-            }
+            ViewModel.Files.CurrentFileEntry?.Update(MediaElementPlayer.TimeElapsedSeconds);
             ViewModel.Files.Save(ViewModel.Settings.SavedValues.MaximumNumberOrRecentFiles);
         }
 
