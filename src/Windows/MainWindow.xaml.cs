@@ -35,13 +35,13 @@ namespace VideoSegmentPlayer.Windows
             // player.
             ViewModel.SegmentControl.GetCurrentPlayPosition = () => MainSlider.Value;
 
-            ViewModel.SegmentControl.SegmentChangedEvent += ExtentControlViewModelOnExtentChangedEvent;
+            ViewModel.SegmentControl.SegmentChangedEvent += SegmentControlOnSegmentChangedEvent;
 
             // Must run before CurrentFileEntry is assigned below, so the file-change handler is
             // already attached and loads the source.
             InitializeTimingModule();
 
-            MediaElementPlayer.MediaPlayerStatusChangedEvent += AudioMediaPlayerStatusChangedEvent;
+            MediaElementPlayer.MediaPlayerStatusChangedEvent += MediaPlayerStatusChangedEvent;
             MediaElementPlayer.GetSecondsChangeFunction = ModifierKeyAdjustment;
 
             if (ViewModel.Settings.SavedValues.AutoOpenLastFile)
@@ -75,7 +75,7 @@ namespace VideoSegmentPlayer.Windows
             }
         }
 
-        private void ExtentControlViewModelOnExtentChangedEvent(object sender, SegmentChangedArgs e)
+        private void SegmentControlOnSegmentChangedEvent(object sender, SegmentChangedArgs e)
         {
             // With no segment playing, the extent spans the whole track. With a segment of 12.5–30
             // s playing, SetExtent gets (true, 12.5, 30). Otherwise it gets (false, 0, +∞).
@@ -85,7 +85,7 @@ namespace VideoSegmentPlayer.Windows
             MediaElementPlayer.SetExtent(e.IsSegmentPlaying, leftExtent, rightExtent);
         }
 
-        private void AudioMediaPlayerStatusChangedEvent(object sender, MediaPlayerStatusChangedArgs e)
+        private void MediaPlayerStatusChangedEvent(object sender, MediaPlayerStatusChangedArgs e)
         {
             switch (e.PlayingStatus)
             {
@@ -139,10 +139,10 @@ namespace VideoSegmentPlayer.Windows
             // check is the data is of the correct type
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                var file = (string[]) e.Data.GetData(DataFormats.FileDrop);
+                var files = (string[]) e.Data.GetData(DataFormats.FileDrop);
 
                 // Only the first dropped file is opened.
-                if (file != null) ViewModel.Files.CurrentFileEntry = ViewModel.Files.FindOrCreateFileEntry(file[0]);
+                if (files != null) ViewModel.Files.CurrentFileEntry = ViewModel.Files.FindOrCreateFileEntry(files[0]);
             }
         }
 
@@ -179,10 +179,10 @@ namespace VideoSegmentPlayer.Windows
         /// </summary>
         private double ModifierKeyAdjustment(DirectionEnum direction = DirectionEnum.NotSpecified)
         {
-            var modifer = Keyboard.Modifiers;
+            var modifiers = Keyboard.Modifiers;
 
             // Exact equality: Shift+Alt, for example, falls through to the seconds translation.
-            if (modifer == ModifierKeys.Shift)
+            if (modifiers == ModifierKeys.Shift)
             {
                 switch (direction)
                 {
@@ -198,7 +198,7 @@ namespace VideoSegmentPlayer.Windows
             }
 
             // Control+Shift+Alt does not match and is translated to seconds instead.
-            if (modifer == (ModifierKeys.Control | ModifierKeys.Shift))
+            if (modifiers == (ModifierKeys.Control | ModifierKeys.Shift))
             {
                 switch (direction)
                 {
@@ -213,7 +213,7 @@ namespace VideoSegmentPlayer.Windows
                 return double.NaN;
             }
 
-            return ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifer);
+            return ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifiers);
         }
 
         private void ButtonOpenFile_Click(object sender, RoutedEventArgs e)
@@ -264,16 +264,16 @@ namespace VideoSegmentPlayer.Windows
         /// </summary>
         private string GetDeltaPlayPositionToolTip(ArrowDirection direction, NextOrPrevious nextOrPrevious)
         {
-            var modifer = Keyboard.Modifiers;
+            var modifiers = Keyboard.Modifiers;
             string modifierExplain;
 
-            if (modifer == ModifierKeys.Shift)
+            if (modifiers == ModifierKeys.Shift)
                 modifierExplain = $"Button press with modifiers: {nextOrPrevious} segment of current video";
-            else if (modifer == (ModifierKeys.Control | ModifierKeys.Shift))
+            else if (modifiers == (ModifierKeys.Control | ModifierKeys.Shift))
                 modifierExplain = $"Button press with modifiers: {nextOrPrevious}  video in Saved File List";
             else
                 modifierExplain =
-                    $"Button press with modifiers: Move the play position {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifer)} seconds";
+                    $"Button press with modifiers: Move the play position {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifiers)} seconds";
 
             return $"{modifierExplain} \r\n\r\nKeyboard Modifier Effects:\r\n" +
                    $"→  No Keyboard Modifier: {direction} {ViewModel.Settings.SavedValues.SecondsNoModifiers} seconds\r\n" +
@@ -286,17 +286,17 @@ namespace VideoSegmentPlayer.Windows
 
         private string GetDeltaSegmentToolTip(ArrowDirection direction, LeftOrRight side)
         {
-            var modifer = Keyboard.Modifiers;
+            var modifiers = Keyboard.Modifiers;
             string modifierExplain;
 
             // Any set that includes Shift moves the whole segment. The seconds still come from the
             // full modifier set.
             if ((Keyboard.Modifiers & ModifierKeys.Shift) == 0)
                 modifierExplain =
-                    $"Button press with modifiers: Move the {side} side of the segment {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifer)} seconds";
+                    $"Button press with modifiers: Move the {side} side of the segment {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifiers)} seconds";
             else
                 modifierExplain =
-                    $"Button press with modifiers: Move the segment {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifer)} seconds";
+                    $"Button press with modifiers: Move the segment {direction} {ViewModel.Settings.SavedValues.TranslateModifierKeyToSeconds(modifiers)} seconds";
 
             return $"{modifierExplain} \r\n\r\nKeyboard Modifier Effects:\r\n" +
                    $"→  No Keyboard Modifier: {direction} {ViewModel.Settings.SavedValues.SecondsNoModifiers} seconds\r\n" +
