@@ -148,9 +148,9 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     /// Passing null toggles and true or false forces the state. Returns the new state, which is
     /// also kept in IsPlaying.
     /// </summary>
-    internal bool PlayPause(bool? bPlay = null)
+    internal bool PlayPause(bool? play = null)
     {
-      IsPlaying = bPlay ?? !IsPlaying;
+      IsPlaying = play ?? !IsPlaying;
       if (IsPlaying)
       {
         _StopWatch.Start();
@@ -201,12 +201,12 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     }
 
     /// <summary>
-    /// The step is taken in this order: GetSecondsChangeFunction, then dflt, then 10 s.
+    /// The step is taken in this order: GetSecondsChangeFunction, then defaultSeconds, then 10 s.
     /// </summary>
-    internal double PositionMoveRelative(DirectionEnum direction, double dflt = double.NaN)
+    internal double PositionMoveRelative(DirectionEnum direction, double defaultSeconds = double.NaN)
     {
-      var dSeconds = (GetSecondsChangeFunction?.Invoke(direction)) ?? (double.IsNaN(dflt) ? 10 : dflt);
-      return PositionMoveRelative(dSeconds, direction);
+      var seconds = GetSecondsChangeFunction?.Invoke(direction) ?? (double.IsNaN(defaultSeconds) ? 10 : defaultSeconds);
+      return PositionMoveRelative(seconds, direction);
     }
     internal double PositionMoveRelative(double seconds, DirectionEnum direction)
     {
@@ -220,7 +220,7 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     /// Positive infinity as maximum means the full media length. A current value above the new
     /// maximum ends the track.
     /// </summary>
-    internal void SetExtent(bool IsSegmentPlaying, double minimum, double maximum)
+    internal void SetExtent(bool isSegmentPlaying, double minimum, double maximum)
     {
       if (Slider == null) return;
       var startingValue = Slider.Value;
@@ -307,10 +307,8 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     /// </summary>
     private void ButtonForward_Click(object sender, RoutedEventArgs e)
     {
-      var button = sender as Button;
-      var seconds = button?.Tag;
-      var dblSeconds = Utilities.Utilities.ToDouble(seconds);
-      PositionMoveRelative(DirectionEnum.Forward, dblSeconds);
+      var seconds = Utilities.Utilities.ToDouble((sender as Button)?.Tag);
+      PositionMoveRelative(DirectionEnum.Forward, seconds);
     }
 
     public Button ButtonReverse
@@ -326,17 +324,17 @@ namespace VideoSegmentPlayer.Assets.MediaElementControl
     {
       var player = (MediaPlayerControl)d;
       if (e.OldValue is Button oldButton)
-        oldButton.Click -= player.ButtonRetreat_Click;
+        oldButton.Click -= player.ButtonReverse_Click;
       if (e.NewValue is Button newButton)
       {
-        newButton.Click += player.ButtonRetreat_Click;
+        newButton.Click += player.ButtonReverse_Click;
       }
     }
 
     /// <summary>
     /// The Reverse button ignores its Tag and uses only the function or 10 s.
     /// </summary>
-    private void ButtonRetreat_Click(object sender, RoutedEventArgs e)
+    private void ButtonReverse_Click(object sender, RoutedEventArgs e)
     {
       PositionMoveRelative(DirectionEnum.Reverse);
     }
