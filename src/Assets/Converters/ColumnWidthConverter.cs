@@ -10,17 +10,13 @@ namespace VideoSegmentPlayer.Assets.Converters
   {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      // The value must be a boxed double.
-      var width = (double)value;
-
-      // The number becomes a star weight, so 2.0 gives "2*".
-      var gridLength = new GridLength(width, GridUnitType.Star);
-      return gridLength;
+      // The value must be a boxed double. The number becomes a star weight, so 2.0 gives "2*".
+      return new GridLength((double)value, GridUnitType.Star);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      return (double)((GridLength)value).Value;
+      return ((GridLength)value).Value;
     }
 
     public override object ProvideValue(IServiceProvider serviceProvider)

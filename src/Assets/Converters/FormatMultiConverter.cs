@@ -15,19 +15,16 @@ namespace VideoSegmentPlayer.Assets.Converters
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            object myDoubleVar = values[0];
-            string FormatString = values[1].ToString();
+            string format = values[1].ToString();
 
-            if (myDoubleVar is double)
+            if (values[0] is double doubleValue)
             {
-                double myDouble = (double)myDoubleVar;    // cast is safe because of check
-                return myDouble.ToString(FormatString);
+                return doubleValue.ToString(format);
             }
 
-            if (myDoubleVar is int)
+            if (values[0] is int intValue)
             {
-                int myDouble = (int)myDoubleVar;          // cast is safe because of check
-                return myDouble.ToString(FormatString);
+                return intValue.ToString(format);
             }
             // Any type other than double or int gives UnsetValue, so the binding falls back.
             return DependencyProperty.UnsetValue;
@@ -39,7 +36,7 @@ namespace VideoSegmentPlayer.Assets.Converters
             try
             {
             // The format slot is not written back from the text.
-            result[1] = string.Empty; // FormatString
+            result[1] = string.Empty; // format
 
 
             var converter = TypeDescriptor.GetConverter(targetTypes[0]);

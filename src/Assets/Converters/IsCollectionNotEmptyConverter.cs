@@ -16,7 +16,7 @@ namespace VideoSegmentPlayer.Assets.Converters
         {
             // A collection of value types, such as List<int>, is not an IEnumerable<object> by
             // covariance.
-            return ConverterHelper.Result<IEnumerable<object>>(value, collection => (bool?) collection.Any(), targetType, parameter);
+            return ConverterHelper.Result<IEnumerable<object>>(value, collection => collection.Any(), targetType, parameter);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

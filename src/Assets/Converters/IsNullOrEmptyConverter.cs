@@ -10,17 +10,17 @@ namespace VideoSegmentPlayer.Assets.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object value1 = value ?? string.Empty;
+            object text = value ?? string.Empty;
             // NaN counts as empty, so TimeRemainingSeconds shows as empty until it is computed.
-            if (value is double && double.IsNaN((double) value))
-                value1 = string.Empty;
+            if (value is double number && double.IsNaN(number))
+                text = string.Empty;
             // Whitespace-only text also counts as empty here.
-            return ConverterHelper.Result<object>(value1, i => (bool?) string.IsNullOrWhiteSpace(i?.ToString()), targetType, parameter);
+            return ConverterHelper.Result<object>(text, i => string.IsNullOrWhiteSpace(i?.ToString()), targetType, parameter);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ConverterHelper.Result<bool>(value, i => (bool?) !i, targetType, parameter);
+            return ConverterHelper.Result<bool>(value, i => !i, targetType, parameter);
         }
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
@@ -28,7 +28,7 @@ namespace VideoSegmentPlayer.Assets.Converters
             // True if any value is null or empty. Whitespace is not empty here, and an empty array
             // gives false.
             var result = values.Select(i => string.IsNullOrEmpty(i?.ToString() ?? string.Empty)).Any(i => i);
-            return ConverterHelper.Result<bool>(result, i => (bool?) i, targetType, parameter);
+            return ConverterHelper.Result<bool>(result, i => i, targetType, parameter);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -16,7 +16,7 @@ namespace VideoSegmentPlayer.Assets.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Passes the bool through unchanged on the way back.
-            return ConverterHelper.Result(value, (bool i) => (bool?) i, targetType, parameter);
+            return ConverterHelper.Result(value, (bool i) => i, targetType, parameter);
         }
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)

@@ -9,17 +9,16 @@ namespace VideoSegmentPlayer.Assets.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            float number = 0f;
             // A null value, or text that does not parse, read with the current culture, leaves 0
             // and so gives false.
-            float.TryParse(value?.ToString(), out number);
+            float.TryParse(value?.ToString(), out var number);
             // Positive gives true, zero gives false and negative gives null.
-            return ConverterHelper.Result<float?>(number, i => (bool?) (i > 0 == true ? true : i == 0 ? false : (bool?) null), targetType, parameter);
+            return ConverterHelper.Result<float?>(number, i => i > 0 ? true : i == 0 ? false : null, targetType, parameter);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ConverterHelper.Result(value, (bool i) => (bool?) !i, targetType, parameter);
+            return ConverterHelper.Result(value, (bool i) => !i, targetType, parameter);
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
