@@ -24,13 +24,13 @@ namespace VideoSegmentPlayer.ViewModels
         }
 
         /// <summary>
-        /// With setLatTimePlayed false, LastPlayedDateTime stays null, so ToString shows no date
+        /// With setLastTimePlayed false, LastPlayedDateTime stays null, so ToString shows no date
         /// for this entry.
         /// </summary>
-        public FileEntryViewModel(string filePath, bool setLatTimePlayed = true)
+        public FileEntryViewModel(string filePath, bool setLastTimePlayed = true)
         {
             FilePath = filePath;
-            if(setLatTimePlayed) LastPlayedDateTime = DateTime.Now;
+            if(setLastTimePlayed) LastPlayedDateTime = DateTime.Now;
         }
 
         public string FilePath { get; private set; }
@@ -80,8 +80,7 @@ namespace VideoSegmentPlayer.ViewModels
         {
             var resultFileName = new StringBuilder(FileName);
             if (totalTime.TotalSeconds > 0) resultFileName.Append(" (" + totalTime.ToMinutesSeconds() + ")");
-            var result = resultFileName.ToString();
-            return result;
+            return resultFileName.ToString();
         }
 
         /// <summary>
@@ -143,9 +142,8 @@ namespace VideoSegmentPlayer.ViewModels
         public override string ToString()
         {
             var resultFileName = new StringBuilder(Path.GetFileNameWithoutExtension(FilePath));
-            if (LastPlayedDateTime != null) resultFileName.Append(" (" + ((DateTime)LastPlayedDateTime).ToShortDateTime() + ")");
-            var result = resultFileName.ToString();
-            return result;
+            if (LastPlayedDateTime != null) resultFileName.Append(" (" + LastPlayedDateTime.Value.ToShortDateTime() + ")");
+            return resultFileName.ToString();
         }
     }
 }

@@ -221,7 +221,7 @@ namespace VideoSegmentPlayer.ViewModels
             {
                 this._CurrentFileListIndex++;
                 // Wraps around: with 3 lists the index goes 0, 1, 2, 0.
-                if (this._CurrentFileListIndex >= this.ListViewModels.Count())
+                if (this._CurrentFileListIndex >= this.ListViewModels.Count)
                     this._CurrentFileListIndex = 0;
                 this.SelectedFileList = this.ListViewModels[this._CurrentFileListIndex];
             });
@@ -229,7 +229,7 @@ namespace VideoSegmentPlayer.ViewModels
         public ICommand OpenFileCommand => this._OpenFileCommand ??= new RelayCommand(
             () =>
             {
-                var dirPath = this.CurrentFileEntry?.FilePath;
+                var currentFilePath = this.CurrentFileEntry?.FilePath;
 
                 var ofd = new OpenFileDialog
                 {
@@ -237,8 +237,8 @@ namespace VideoSegmentPlayer.ViewModels
                 };
 
                 // Pre-fills the dialog with the current file so it opens near that location.
-                if (!string.IsNullOrWhiteSpace(dirPath))
-                    ofd.FileName = dirPath;
+                if (!string.IsNullOrWhiteSpace(currentFilePath))
+                    ofd.FileName = currentFilePath;
 
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {

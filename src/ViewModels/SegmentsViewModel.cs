@@ -49,7 +49,7 @@ namespace VideoSegmentPlayer.ViewModels
                 Debug.Assert(SelectedSegment != null, "CurrentFileChangedEvent");
                 // Throws if SelectedSegment is null in release builds, where the assert is
                 // skipped.
-                SelectedSegment.IsSegmentPlaying = $">";
+                SelectedSegment.IsSegmentPlaying = ">";
                 FileName = e.NewValue.FileName;
                 _CurrentFile = e.NewValue;
             }
@@ -164,9 +164,9 @@ namespace VideoSegmentPlayer.ViewModels
                     },
                     s => SelectedSegment != null && SelectedSegment != _parent.SegmentControl.SelectedSegment));
 
-        private int FindMatchPathIndex(SegmentViewModel fileEntryViewModel)
+        private int FindMatchNameIndex(SegmentViewModel segmentViewModel)
         {
-            var findMatch = SegmentList.FirstOrDefault(i => i.Name == fileEntryViewModel.Name);
+            var findMatch = SegmentList.FirstOrDefault(i => i.Name == segmentViewModel.Name);
             if (findMatch == null) return -1;
 
             return SegmentList.IndexOf(findMatch);
@@ -179,7 +179,7 @@ namespace VideoSegmentPlayer.ViewModels
         {
             // Throws if the control has no selected segment.
             _parent.SegmentControl.SelectedSegment.IsSegmentPlaying = String.Empty;
-            segment.IsSegmentPlaying = $">";
+            segment.IsSegmentPlaying = ">";
             _parent.SegmentControl.SelectedSegment = segment;
             SelectedSegment = segment;
         }

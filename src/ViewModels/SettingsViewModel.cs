@@ -29,9 +29,9 @@ public class SettingsViewModel : INotifyPropertyChanged
 
     private RelayCommand _ResetToDefaultCommand;
 
-    private RelayCommand _RestoreCommand;
+    private RelayCommand _RestoreSettingsCommand;
 
-    private RelayCommand _SaveCommand;
+    private RelayCommand _SaveSettingsCommand;
         
     private RelayCommand<object> _SortCommand;
 
@@ -51,13 +51,13 @@ public class SettingsViewModel : INotifyPropertyChanged
 
     public SettingsViewModel()
     {
-        var file = VideoSegmentPlayer.Properties.Settings.Default.SavedProperties;
+        var savedProperties = VideoSegmentPlayer.Properties.Settings.Default.SavedProperties;
 
         // Null or empty stored settings, or JSON that fails to deserialize, fall back to a new
         // SettingsModel, so SavedValues is never null after construction.
-        this.SavedValues = string.IsNullOrEmpty(file)
+        this.SavedValues = string.IsNullOrEmpty(savedProperties)
             ? new SettingsModel()
-            : JsonStringSerializer.DeSerializeFromString<SettingsModel>(file);
+            : JsonStringSerializer.DeSerializeFromString<SettingsModel>(savedProperties);
         if (null == this.SavedValues)
         {
             this.SavedValues = new SettingsModel();
@@ -223,22 +223,22 @@ public class SettingsViewModel : INotifyPropertyChanged
             this.RefreshValues();
         });
 
-    public ICommand RestoreSettingsCommand => this._RestoreCommand ??= new RelayCommand(
+    public ICommand RestoreSettingsCommand => this._RestoreSettingsCommand ??= new RelayCommand(
         () =>
         {
-            var modifierString = VideoSegmentPlayer.Properties.Settings.Default.SavedProperties;
+            var savedProperties = VideoSegmentPlayer.Properties.Settings.Default.SavedProperties;
             // Reloads the last saved settings and discards unsaved edits. Empty or unreadable
             // stored text falls back to a new SettingsModel, as in the constructor.
-            this.SavedValues = JsonStringSerializer.DeSerializeFromString<SettingsModel>(modifierString) ?? new SettingsModel();
+            this.SavedValues = JsonStringSerializer.DeSerializeFromString<SettingsModel>(savedProperties) ?? new SettingsModel();
             this.RefreshValues();
         });
 
-    public ICommand SaveSettingsCommand => this._SaveCommand ??= new RelayCommand(
+    public ICommand SaveSettingsCommand => this._SaveSettingsCommand ??= new RelayCommand(
         () =>
         {
-            var modifierString = JsonStringSerializer.SerializedToString(this.SavedValues);
+            var savedProperties = JsonStringSerializer.SerializedToString(this.SavedValues);
 
-            VideoSegmentPlayer.Properties.Settings.Default.SavedProperties = modifierString;
+            VideoSegmentPlayer.Properties.Settings.Default.SavedProperties = savedProperties;
 
             VideoSegmentPlayer.Properties.Settings.Default.Save();
 
