@@ -142,10 +142,7 @@ namespace VideoSegmentPlayer.ViewModels
         {
             if (currentEntry == null) return;
             // Any entry for the same file is dropped first, so the list keeps one entry per path.
-            if (FileList.Any(i => i?.FilePath == currentEntry.FilePath))
-            {
-                FileList.Remove(FileList.First(i => i?.FilePath == currentEntry.FilePath));
-            }
+            FileList.Remove(FindMatchPath(currentEntry));
             // With an index currentEntry is inserted there; without one it is appended.
             if (index != -1) FileList.Insert(index, currentEntry); else FileList.Add(currentEntry);
             AddCurrentFileCommand?.RaiseCanExecuteChanged();
